@@ -1,0 +1,35 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class challengePanel : MonoBehaviour
+{
+    public Text totalPrize;
+
+    int prizeMoney;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        prizeMoney = 0;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    public void calcTotal()
+    {
+        prizeMoney = 0;
+        for (int i = 0; i < UserManager.UM.challenges.Count; i++)
+        {
+            int here = int.Parse(UserManager.UM.challenges[i].prize);
+            if(challengeManager.CM.winners[i] == "NULLVALUE")
+            {
+                prizeMoney += here;
+            }
+        }
+        totalPrize.text = prizeMoney.ToString() + "$";
+    }
+}
