@@ -52,7 +52,7 @@ public class PlayerMovement : MonoBehaviour
 		}
 
 		if (GameManager.GM.currGState == GameManager.gameStates.paused ||
-			GameManager.GM.currGState == GameManager.gameStates.none ||
+			GameManager.GM.currGState == GameManager.gameStates.notStarted ||
 			GameManager.GM.currGState == GameManager.gameStates.revEffect)
 		{
 			rb.bodyType = RigidbodyType2D.Static;
@@ -229,7 +229,7 @@ public class PlayerMovement : MonoBehaviour
 		isGameOver = false;
 		yield return new WaitForSeconds(0.7f);
 
-		if (PersistantManager.PM.currGS == PersistantManager.GameState.game)
+		if (PersistantManager.PM.currGS == PersistantManager.GameState.normal)
 		{
 			PersistantManager.PM.CheckForHighScore();
 			PlayServicesManager.GPS.sendToLeaderBoard();

@@ -8,7 +8,7 @@ public class ScoreTrigger : MonoBehaviour
         {
             gameObject.GetComponent<BoxCollider2D>().enabled = false;
 
-            if(PersistantManager.PM.currGS == PersistantManager.GameState.game)
+            if(PersistantManager.PM.currGS == PersistantManager.GameState.normal)
             {
                 PersistantManager.PM.currScore++;
                 PersistantManager.PM.CheckCurrStage();

@@ -1,0 +1,10 @@
+namespace Example
+{
+    // Scene 1: built in its own issue.
+    public static class Scene1
+    {
+        public static void Build()
+        {
+        }
+    }
+}

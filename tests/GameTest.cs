@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using Example;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    // Each test starts the game as the example does, with its own save folder and server stand-in,
+    // and reads what the game and the stand-ins write.
+    public abstract class GameTest : IDisposable
+    {
+        readonly TextWriter console = Console.Out;
+        protected readonly StringWriter output = new StringWriter();
+        protected readonly string dataDir = Directory.CreateTempSubdirectory("game-test").FullName;
+        protected Host host;
+
+        protected GameTest()
+        {
+            Console.SetOut(output);
+        }
+
+        protected Host Start(string challengesFile = null, string accountId = "player-1", string accountName = "Player One")
+        {
+            host?.Dispose();
+            host = new Host(dataDir, null, challengesFile, accountId, accountName);
+            return host;
+        }
+
+        protected void Run(params string[] lines)
+        {
+            foreach (string line in lines)
+            {
+                host.Run(line);
+            }
+        }
+
+        protected static T Find<T>(string name) where T : Component
+        {
+            return Host.Named(name).GetComponent<T>();
+        }
+
+        public void Dispose()
+        {
+            host?.Dispose();
+            Console.SetOut(console);
+            Directory.Delete(dataDir, true);
+        }
+    }
+}
