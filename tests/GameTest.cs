@@ -22,10 +22,10 @@ namespace Tests
             Console.SetOut(output);
         }
 
-        protected Host Start(string challengesFile = null, string accountId = "player-1", string accountName = "Player One")
+        protected Host Start(string challengesFile = null, string accountId = "player-1", string accountName = "Player One", string serverUrl = null)
         {
             host?.Dispose();
-            host = new Host(dataDir, null, challengesFile, accountId, accountName);
+            host = new Host(dataDir, serverUrl, challengesFile, accountId, accountName);
             return host;
         }
 

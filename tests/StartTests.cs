@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Tests
@@ -11,14 +12,36 @@ namespace Tests
         public void AcceptingTheDisclaimerIsRememberedAcrossLaunches()
         {
             Start();
-            Assert.Equal(0, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+            Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+            Run("click Privacy Policy", "click TERMS");
+            Assert.Contains("OpenURL https://game.example/Privacy-Policy/", output.ToString());
+            Assert.Contains("OpenURL https://game.example/\n", output.ToString());
             Run("click ACCEPT", "wait 0.1");
-            Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+            Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
             Assert.Contains("\"F_disclaimer\":true", File.ReadAllText(Path.Combine(dataDir, "GameData.dat")));
 
             Start();
             Run("wait 0.1");
-            Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
+            Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        }
+
+        // Job 14: a banner at start; an interstitial loads and shows.
+        [Fact]
+        public void BannerAtStartAndInterstitialShown()
+        {
+            Start();
+            Assert.Contains("Banner ad ca-app-pub-3940256099942544/6300978111 shown at Top", output.ToString());
+            AdmobManager.adM.ReqAd();
+            AdmobManager.adM.showFullAd();
+            Assert.Contains("Interstitial ad ca-app-pub-3940256099942544/1033173712 shown", output.ToString());
+        }
+
+        // Job 15: the rate-my-app delegate lets the dialog show and sets its message.
+        [Fact]
+        public void RateMyAppShowsTheDelegatesMessage()
+        {
+            Start();
+            Assert.Contains("Rate my app: My own localised message", output.ToString());
         }
     }
 }

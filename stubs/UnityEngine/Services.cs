@@ -164,9 +164,16 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, formData);
         }
 
+        static Task last = Task.CompletedTask;
+
+        // Requests go out one at a time, in the order the scripts send them.
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            return new UnityWebRequestAsyncOperation { task = Send() };
+            lock (client)
+            {
+                last = last.ContinueWith(_ => Send()).Unwrap();
+                return new UnityWebRequestAsyncOperation { task = last };
+            }
         }
 
         async Task Send()

@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using Xunit;
+
+namespace Tests
+{
+    public class AccountTests : GameTest
+    {
+        static string Post(string url, params string[] fields)
+        {
+            Dictionary<string, string> form = new Dictionary<string, string>();
+            for (int i = 0; i + 1 < fields.Length; i += 2)
+            {
+                form[fields[i]] = fields[i + 1];
+            }
+            using HttpClient client = new HttpClient();
+            return client.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        // Job 10: a new player is created on the server and what it answers is saved; a known
+        // player is signed in without being created again.
+        [Fact]
+        public void NewPlayerIsCreatedAndAKnownOneSignedIn()
+        {
+            using GameServer.Server server = GameServer.Server.Start();
+            Start(serverUrl: server.BaseUrl);
+            Run("wait 0.2");
+            Assert.True(PlayServicesManager.GPS.isSignedIn);
+            string refCode = Post(server.BaseUrl + "getAmount", "googleId", "player-1").Split(';')[0];
+            Assert.Equal(6, refCode.Length);
+            Assert.Contains("\"refCode\":\"" + refCode + "\"", File.ReadAllText(Path.Combine(dataDir, "userData.dat")));
+
+            Post(server.BaseUrl + "ch1", "googleId", "player-1", "high_score", "12");
+            Start(serverUrl: server.BaseUrl);
+            Run("wait 0.2");
+            Assert.True(PlayServicesManager.GPS.isSignedIn);
+            Assert.Equal(1, UserManager.UM.outForWin);
+            Assert.Contains("\"outForWin\":1", File.ReadAllText(Path.Combine(dataDir, "userData.dat")));
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(output.ToString(), "User created successfully"));
+        }
+
+        [Fact]
+        public void WithoutADeviceAccountNobodyIsSignedIn()
+        {
+            Start(accountId: "");
+            Run("wait 0.2");
+            Assert.False(PlayServicesManager.GPS.isSignedIn);
+            Assert.False(File.Exists(Path.Combine(dataDir, "userData.dat")));
+        }
+
+        // Job 13: the best score goes to the leaderboard, which is shown, signing in first when
+        // needed.
+        [Fact]
+        public void BestScoreIsReportedAndTheBoardShown()
+        {
+            Start();
+            Run("wait 0.2");
+            PersistantManager.PM.currScore = 42;
+            PersistantManager.PM.CheckForHighScore();
+            PlayServicesManager.GPS.sendToLeaderBoard();
+            PlayServicesManager.GPS.isSignedIn = false;
+            output.GetStringBuilder().Clear();
+            PlayServicesManager.GPS.ShowLeaderBoard();
+            Assert.Equal(42, GooglePlayGames.PlayGamesPlatform.BestScore("YOUR_LEADERBOARD_ID"));
+            Assert.Matches("sign-in as Player One(.|\n)*Leaderboard: YOUR_LEADERBOARD_ID best 42", output.ToString());
+        }
+    }
+}
