@@ -38,6 +38,17 @@ namespace Tests
             Assert.Equal(1, UserManager.UM.outForWin);
             Assert.Contains("\"outForWin\":1", File.ReadAllText(Path.Combine(dataDir, "userData.dat")));
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(output.ToString(), "User created successfully"));
+
+            Run("click ACCEPT", "wait 0.5", "click STATS", "wait 0.3");
+            string screen = Example.Host.Look();
+            Assert.Contains("User Name: text \"Player One\"", screen);
+            Assert.Contains("Money Earned: text \"0 $\"", screen);
+            Assert.Contains("Out For Win: text \"1\"", screen);
+            Assert.Contains("Stats Picture: image avatar", screen);
+            Run("click Stats Back", "wait 0.3", "click SETTINGS", "wait 0.3");
+            screen = Example.Host.Look();
+            Assert.Contains("Settings User Name: text \"Player One\"", screen);
+            Assert.Contains("Settings Picture: image avatar", screen);
         }
 
         [Fact]

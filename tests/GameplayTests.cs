@@ -170,5 +170,23 @@ namespace Tests
             Assert.Equal(GameManager.gameStates.notStarted, GameManager.GM.currGState);
             Assert.Contains("Start Play Text: text \"TAP TO START\"", Host.Look());
         }
-    }
+    
+        // Job 7: play from a challenge's board leads to character select; the run counts in the
+        // challenge manager, and game over keeps its best and posts the entry to that challenge.
+        [Fact]
+        public void AChallengeRunPostsItsEntry()
+        {
+            File.WriteAllText(GameData, "{\"F_disclaimer\":true,\"F_firstTime\":false}");
+            Start();
+            Run("wait 0.5", "click CHALLENGES", "wait 0.4", "click CHALLENGE 3", "click CHALLENGE 3", "click Challenge Play");
+            Assert.NotNull(GameObject.Find("Character Select Panel"));
+            Run("click Girl", "wait 0.2", "click TAP TO START", "part Player Row1Score", "part Player Row2Score");
+            Assert.Contains("Score: text \"2\"", Host.Look());
+            Run("touch Player Row2Left", "wait 0.8");
+            Assert.Contains("Best Score: text \"2\"", Host.Look());
+            Assert.Equal(2, challengeManager.CM.highScore);
+            Assert.Equal(0, PersistantManager.PM.highScore);
+            Assert.Contains("game server: POST /ch3 googleId=player-1&high_score=2&highest_stage=0", output.ToString());
+        }
+}
 }

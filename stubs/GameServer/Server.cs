@@ -100,7 +100,9 @@ namespace GameServer
         {
             try
             {
-                var form = HttpUtility.ParseQueryString(new StreamReader(context.Request.InputStream).ReadToEnd());
+                string body = new StreamReader(context.Request.InputStream).ReadToEnd();
+                Console.WriteLine("game server: " + context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " " + body);
+                var form = HttpUtility.ParseQueryString(body);
                 Func<string, string> field = name => form[name] ?? context.Request.QueryString[name] ?? "";
                 string answer;
                 lock (stateLock)
