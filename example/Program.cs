@@ -12,7 +12,7 @@ namespace Example
         public static void Main(string[] args)
         {
             string data = Environment.GetEnvironmentVariable("GAME_DATA_DIR")
-                ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "rising-game");
+                ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "game-data");
             Directory.CreateDirectory(data);
             string accountId = Environment.GetEnvironmentVariable("GAME_ACCOUNT_ID") ?? "player-1";
             string accountName = Environment.GetEnvironmentVariable("GAME_ACCOUNT_NAME") ?? "Player One";

@@ -34,7 +34,7 @@ namespace Example
             // Main panel.
             Transform main = Obj("Main Panel", canvas).transform;
             ui.mainPanel = main.gameObject;
-            anim.Title = At(Label("Title", main, "RISING"), 0, 600);
+            anim.Title = At(Label("Title", main, "GAME TITLE"), 0, 600);
             anim.Rocket = At(Picture("Rocket", main, "rocket"), 0, 300);
             anim.Buttons = new[]
             {
@@ -120,7 +120,7 @@ namespace Example
             Transform board = Obj("Challenge Board Panel", boards, false).transform;
             ui.chBoard = board.gameObject;
             challengeBoard cb = board.gameObject.AddComponent<challengeBoard>();
-            cb.shareMsg = "Play Rising with me and win prizes! Use my referral code ";
+            cb.shareMsg = "Play with me and win prizes! Use my referral code ";
             ui.shareBoard = Obj("Share Board", boards, false);
             ui.referalBoard = Obj("Referral Board", boards, false);
             cb.title = Label("Board Title", board);

@@ -159,12 +159,12 @@ namespace Tests
             Run("click PayPal");
             Assert.False(Find<Toggle>("Paytm").isOn);
             Assert.True(Find<Toggle>("PayPal").isOn);
-            Run("click Payment Next", "type PayPalId rising-player", "click PayPal Submit");
+            Run("click Payment Next", "type PayPalId paypal-player", "click PayPal Submit");
             Assert.True(Find<Button>("PayPal Submit").interactable);
-            Assert.DoesNotContain("rising-player", UserData());
+            Assert.DoesNotContain("paypal-player", UserData());
 
             Run("type PayPalEmail player@example.com", "click PayPal Submit");
-            Assert.Contains("\"paypalId\":\"rising-player\",\"paypalEmail\":\"player@example.com\"", UserData());
+            Assert.Contains("\"paypalId\":\"paypal-player\",\"paypalEmail\":\"player@example.com\"", UserData());
             Assert.NotNull(GameObject.Find("Submitted Panel"));
             Assert.Null(GameObject.Find("PayPal Panel"));
         }
@@ -196,7 +196,7 @@ namespace Tests
             string code = UserManager.UM.refCode;
             Assert.Matches("^[A-Z0-9]{6}$", code);
             Assert.Equal(code, Find<Text>("My Referral Code").text);
-            string text = "Play Rising with me and win prizes! Use my referral code " + code;
+            string text = "Play with me and win prizes! Use my referral code " + code;
             string store = " https://play.google.com/store/apps/details?id=com.example.game";
             string[] lines = output.ToString().Split(Environment.NewLine);
             Assert.Contains("Share (ShareSheet): " + text + store, lines);
