@@ -65,7 +65,7 @@ namespace GameServer
 
         private void LoadChallenges(string file)
         {
-            foreach (string line in File.ReadAllLines(file).Where(l => l.Trim() != ""))
+            foreach (string line in File.ReadAllLines(file).Where(l => l.Trim() != "" && !l.StartsWith("#")))
             {
                 Challenge challenge = new Challenge();
                 foreach (string part in line.Trim().Split('|'))
