@@ -92,9 +92,9 @@ namespace UnityEngine
             }
             Time.Advance(seconds);
 
-            foreach (MonoBehaviour mb in Behaviours().Where(Runs).ToList())
+            foreach (MonoBehaviour mb in Behaviours().Where(b => !b.started).ToList())
             {
-                if (!mb.started && Runs(mb))
+                if (Runs(mb))
                 {
                     mb.started = true;
                     Call(mb, "Start");
@@ -171,8 +171,7 @@ namespace UnityEngine
 
         static bool IsQueued(Component c)
         {
-            return destroyQueue.Contains(c) || destroyQueue.Contains(c.gameObject)
-                || destroyQueue.OfType<GameObject>().Any(g => c.transform.root == g.transform.root && g.Subtree().Contains(c.gameObject));
+            return destroyQueue.Contains(c) || destroyQueue.OfType<GameObject>().Any(g => g.Subtree().Contains(c.gameObject));
         }
 
         static IEnumerable<MonoBehaviour> Behaviours()

@@ -325,7 +325,7 @@ namespace UnityEngine
         public void SetParent(Transform newParent)
         {
             Vector3 world = position;
-            bool wasActive = gameObject.activeInHierarchy;
+            List<GameObject> before = gameObject.Subtree().Where(g => g.activeInHierarchy).ToList();
             parentTransform?.children.Remove(this);
             parentTransform = newParent;
             newParent?.children.Add(this);
@@ -334,10 +334,7 @@ namespace UnityEngine
             {
                 gameObject.sceneIndex = newParent.gameObject.sceneIndex;
             }
-            if (wasActive != gameObject.activeInHierarchy)
-            {
-                Engine.ActivationChanged(gameObject.Subtree(), wasActive ? gameObject.Subtree().ToList() : new List<GameObject>());
-            }
+            Engine.ActivationChanged(gameObject.Subtree(), before);
         }
 
         public Transform GetChild(int index)
