@@ -1,23 +1,10 @@
-using System.Collections.Generic;
 using System.IO;
-using System.Net.Http;
 using Xunit;
 
 namespace Tests
 {
     public class AccountTests : GameTest
     {
-        static string Post(string url, params string[] fields)
-        {
-            Dictionary<string, string> form = new Dictionary<string, string>();
-            for (int i = 0; i + 1 < fields.Length; i += 2)
-            {
-                form[fields[i]] = fields[i + 1];
-            }
-            using HttpClient client = new HttpClient();
-            return client.PostAsync(url, new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
-        }
-
         // Job 10: a new player is created on the server and what it answers is saved; a known
         // player is signed in without being created again.
         [Fact]
@@ -27,11 +14,11 @@ namespace Tests
             Start(serverUrl: server.BaseUrl);
             Run("wait 0.2");
             Assert.True(PlayServicesManager.GPS.isSignedIn);
-            string refCode = Post(server.BaseUrl + "getAmount", "googleId", "player-1").Split(';')[0];
+            string refCode = Post(server.BaseUrl + "getAmount", "googleId=player-1").Split(';')[0];
             Assert.Equal(6, refCode.Length);
             Assert.Contains("\"refCode\":\"" + refCode + "\"", File.ReadAllText(Path.Combine(dataDir, "userData.dat")));
 
-            Post(server.BaseUrl + "ch1", "googleId", "player-1", "high_score", "12");
+            Post(server.BaseUrl + "ch1", "googleId=player-1&high_score=12");
             Start(serverUrl: server.BaseUrl);
             Run("wait 0.2");
             Assert.True(PlayServicesManager.GPS.isSignedIn);

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net.Http;
+using System.Text;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -35,6 +37,20 @@ namespace Tests
             {
                 host.Run(line);
             }
+        }
+
+        // Straight to the menu at the next start: the disclaimer accepted, the challenges visited.
+        protected void WriteFirstVisitDone()
+        {
+            File.WriteAllText(Path.Combine(dataDir, "GameData.dat"), "{\"F_disclaimer\":true,\"F_firstTime\":false}");
+        }
+
+        // A form posted to the game server as the scripts post it.
+        protected static string Post(string url, string form)
+        {
+            using HttpClient http = new HttpClient();
+            StringContent content = new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded");
+            return http.PostAsync(url, content).Result.Content.ReadAsStringAsync().Result;
         }
 
         protected static T Find<T>(string name) where T : Component

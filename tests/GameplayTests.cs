@@ -176,7 +176,7 @@ namespace Tests
         [Fact]
         public void AChallengeRunPostsItsEntry()
         {
-            File.WriteAllText(GameData, "{\"F_disclaimer\":true,\"F_firstTime\":false}");
+            WriteFirstVisitDone();
             Start();
             Run("wait 0.5", "click CHALLENGES", "wait 0.4", "click CHALLENGE 3", "click CHALLENGE 3", "click Challenge Play");
             Assert.NotNull(GameObject.Find("Character Select Panel"));

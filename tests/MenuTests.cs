@@ -2,9 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Http;
 using System.Net.Sockets;
-using System.Text;
 using Example;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,8 +13,6 @@ namespace Tests
 {
     public class MenuTests : GameTest
     {
-        static readonly HttpClient http = new HttpClient();
-
         // Job 3: the intro tweens end where the objects were placed; a panel opens after the fade
         // and its back button returns; the music button turns the music and its icon off and on.
         [Fact]
@@ -212,11 +208,6 @@ namespace Tests
             Run("");
         }
 
-        void WriteFirstVisitDone()
-        {
-            File.WriteAllText(Path.Combine(dataDir, "GameData.dat"), "{\"F_disclaimer\":true,\"F_firstTime\":false}");
-        }
-
         void OpenPaymentDetails()
         {
             StartInMenu();
@@ -240,12 +231,6 @@ namespace Tests
             string file = Path.Combine(dataDir, "challenges.txt");
             File.WriteAllLines(file, challenges);
             return file;
-        }
-
-        static string Post(string url, string form)
-        {
-            StringContent content = new StringContent(form, Encoding.UTF8, "application/x-www-form-urlencoded");
-            return http.PostAsync(url, content).Result.Content.ReadAsStringAsync().Result;
         }
     }
 }
