@@ -55,5 +55,7 @@ public class AdmobManager : MonoBehaviour
 
 		print("Requesting banner");
 		BVad = new BannerView(adId, AdSize.Banner, AdPosition.Top);
+		AdRequest request = new AdRequest.Builder().AddTestDevice("YOUR_TEST_DEVICE_ID").Build();
+		BVad.LoadAd(request);
 	}
 }

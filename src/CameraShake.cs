@@ -10,6 +10,7 @@ public class CameraShake : MonoBehaviour
     public float shaketime;
     public float shakeAmount;
     private float CamaraZ;
+    private Vector3 shakeCentre;
 
     //Walk
     public GameObject player;
@@ -46,7 +47,8 @@ public class CameraShake : MonoBehaviour
             //Shaking
             if (shaketime > 0)
             {
-                Vector3 pos = transform.position + Random.insideUnitSphere * shakeAmount;
+                // Each offset is taken from where the camera stood at game over, so it jitters in place.
+                Vector3 pos = shakeCentre + Random.insideUnitSphere * shakeAmount;
                 transform.localPosition = new Vector3(pos.x, pos.y, CamaraZ);
 
                 shaketime -= Time.deltaTime;
@@ -57,6 +59,10 @@ public class CameraShake : MonoBehaviour
                 // Disabling stops Update, so the camera also stops following after the shake.
                 this.enabled = false;
             }
+        }
+        else
+        {
+            shakeCentre = transform.position;
         }
         
 

@@ -406,8 +406,11 @@ public class GameManager : BaseGameController
 
     void setToplay()
     {
-
-        currGState = gameStates.play;
+        // A game over or pause during the wait stays as it is.
+        if (currGState == gameStates.revEffect)
+        {
+            currGState = gameStates.play;
+        }
         // For 0.7 s after resuming the player is a trigger, so it passes through blocks it may
         // overlap after the resize.
         player.GetComponent<CapsuleCollider2D>().isTrigger = true;

@@ -369,7 +369,8 @@ public class MenuUIManager : BaseUIManager
 
     /// <summary>
     /// In Unity, setting isOn on the other toggle raises its onValueChanged when the value changes.
-    /// Any change here, even switching off, schedules a scene load 0.1 s later.
+    /// Only the toggle that ends up on schedules the scene load, 0.1 s later, so each change loads
+    /// the scene once.
     /// </summary>
     public void charSelectBoy(bool newVal)
     {
@@ -377,6 +378,7 @@ public class MenuUIManager : BaseUIManager
         {
             PersistantManager.PM.isBoy = true;
             girl.isOn = false;
+            Invoke("LoadGameScene", 0.1f);
         }
         else
         {
@@ -384,7 +386,6 @@ public class MenuUIManager : BaseUIManager
             girl.isOn = true;
         }
 
-        Invoke("LoadGameScene", 0.1f);
 
 
     }
@@ -394,13 +395,13 @@ public class MenuUIManager : BaseUIManager
         {
             PersistantManager.PM.isBoy = false;
             boy.isOn = false;
+            Invoke("LoadGameScene", 0.1f);
         }
         else
         {
             PersistantManager.PM.isBoy = true;
             boy.isOn = true;
         }
-        Invoke("LoadGameScene", 0.1f);
 
     }
 

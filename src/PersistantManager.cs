@@ -219,34 +219,32 @@ public class PersistantManager : BasePersistantManager
 
     public void CheckCurrStage()
     {
-        // Every bound is exclusive. Scores of 5, 40, 99, 160, 260, 340 or 600, or 0 and below,
-        // match no branch and leave the stage unchanged. For example, 40 keeps the previous stage
-        // and 41 gives stage 2.
-        if (currScore < 5 && currScore > 0)
+        // Each upper bound belongs to its stage: 40 is stage 1 and 41 gives stage 2; 0 is stage 0.
+        if (currScore <= 5 && currScore >= 0)
         {
             _currStage = 0;
         }
-        else if (currScore < 40 && currScore > 5)
+        else if (currScore <= 40 && currScore > 5)
         {
             _currStage = 1;
         }
-        else if (currScore < 99 && currScore > 40)
+        else if (currScore <= 99 && currScore > 40)
         {
             _currStage = 2;
         }
-        else if (currScore < 160 && currScore > 99)
+        else if (currScore <= 160 && currScore > 99)
         {
             _currStage = 3;
         }
-        else if (currScore < 260 && currScore > 160)
+        else if (currScore <= 260 && currScore > 160)
         {
             _currStage = 4;
         }
-        else if (currScore < 340 && currScore > 260)
+        else if (currScore <= 340 && currScore > 260)
         {
             _currStage = 5;
         }
-        else if (currScore < 600 && currScore > 340)
+        else if (currScore <= 600 && currScore > 340)
         {
             _currStage = 6;
         }

@@ -95,7 +95,7 @@ public class PlayServicesManager : MonoBehaviour
 		}
 	}
 
-	public void signIn2()
+	public void signIn2(bool showBoard = false)
 	{
 		if (!isSignedIn)
 		{
@@ -107,6 +107,10 @@ public class PlayServicesManager : MonoBehaviour
 					userID = UserManager.UM.googleId = Social.localUser.id;
 					StartCoroutine(KeepCheckingAvatar());
 					isSignedIn = true;
+					if (showBoard)
+					{
+						Social.ShowLeaderboardUI();
+					}
 				}
 				else
 				{
@@ -126,8 +130,8 @@ public class PlayServicesManager : MonoBehaviour
 	{
 		if (!isSignedIn)
 		{
-			signIn2();
-			Social.ShowLeaderboardUI();
+			// The board is shown once the sign-in has answered.
+			signIn2(true);
 		}
 		else
 		{

@@ -61,6 +61,7 @@ public class UserManager : MonoBehaviour
 		else if (UM != null)
 		{
 			Destroy(gameObject);
+			return;
 		}
 
 		Load();
@@ -309,7 +310,7 @@ public class UserManager : MonoBehaviour
 		{
 
 			yield return webRequest.SendWebRequest();
-			if (webRequest.isNetworkError)
+			if (webRequest.isNetworkError || webRequest.isHttpError)
 			{
 				Debug.Log(": Error: " + webRequest.error);
 			}

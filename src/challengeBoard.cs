@@ -88,7 +88,7 @@ public class challengeBoard : MonoBehaviour
         if(deadL.TotalSeconds <= 0)
         {
             calc = false;
-            if (!challengeManager.CM.winners[currNo-1].Contains("NULLVALUE"))
+            if (challengeManager.CM.winners != null && currNo <= challengeManager.CM.winners.Length && !challengeManager.CM.winners[currNo-1].Contains("NULLVALUE"))
             {
                 winnerBoard.SetActive(true);
                 chBoard.SetActive(false);

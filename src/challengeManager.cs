@@ -319,7 +319,7 @@ public class challengeManager : MonoBehaviour
             // Request and wait for the desired page.
             yield return webRequest.SendWebRequest();
 
-            if (webRequest.isNetworkError)
+            if (webRequest.isNetworkError || webRequest.isHttpError)
             {
                 Debug.Log(": Error: " + webRequest.error);
             }
@@ -334,31 +334,31 @@ public class challengeManager : MonoBehaviour
 
     public void CheckCurrStage()
     {
-        if (currScore < 5 && currScore > 0)
+        if (currScore <= 5 && currScore >= 0)
         {
             _currStage = 0;
         }
-        else if (currScore < 40 && currScore > 5)
+        else if (currScore <= 40 && currScore > 5)
         {
             _currStage = 1;
         }
-        else if (currScore < 99 && currScore > 40)
+        else if (currScore <= 99 && currScore > 40)
         {
             _currStage = 2;
         }
-        else if (currScore < 160 && currScore > 99)
+        else if (currScore <= 160 && currScore > 99)
         {
             _currStage = 3;
         }
-        else if (currScore < 260 && currScore > 160)
+        else if (currScore <= 260 && currScore > 160)
         {
             _currStage = 4;
         }
-        else if (currScore < 340 && currScore > 260)
+        else if (currScore <= 340 && currScore > 260)
         {
             _currStage = 5;
         }
-        else if (currScore < 600 && currScore > 340)
+        else if (currScore <= 600 && currScore > 340)
         {
             _currStage = 6;
         }

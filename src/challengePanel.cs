@@ -25,7 +25,8 @@ public class challengePanel : MonoBehaviour
         for (int i = 0; i < UserManager.UM.challenges.Count; i++)
         {
             int here = int.Parse(UserManager.UM.challenges[i].prize);
-            if(challengeManager.CM.winners[i] == "NULLVALUE")
+            // A challenge with no winner entry (winners not in yet, or fewer of them) counts as undecided.
+            if(challengeManager.CM.winners == null || i >= challengeManager.CM.winners.Length || challengeManager.CM.winners[i] == "NULLVALUE")
             {
                 prizeMoney += here;
             }

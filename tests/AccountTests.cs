@@ -60,6 +60,7 @@ namespace Tests
             PlayServicesManager.GPS.isSignedIn = false;
             output.GetStringBuilder().Clear();
             PlayServicesManager.GPS.ShowLeaderBoard();
+            Run("wait 0.1");
             Assert.Equal(42, GooglePlayGames.PlayGamesPlatform.BestScore("YOUR_LEADERBOARD_ID"));
             Assert.Matches("sign-in as Player One(.|\n)*Leaderboard: YOUR_LEADERBOARD_ID best 42", output.ToString());
         }

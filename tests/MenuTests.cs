@@ -120,6 +120,39 @@ namespace Tests
             Assert.Null(GameObject.Find("Challenge Play"));
         }
 
+        // Job 8: a winners list that answers with an error leaves every challenge undecided: the
+        // total counts them all and a closed one shows "Challenge Closed".
+        [Fact]
+        public void WinnersThatFailCountAsUndecided()
+        {
+            string challenges = Challenge(1, 100, TimeSpan.FromDays(-1)) + ";" + Challenge(2, 200, TimeSpan.FromDays(2)) + ";";
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            using HttpListener server = new HttpListener();
+            server.Prefixes.Add(url);
+            server.Start();
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                while (server.IsListening)
+                {
+                    HttpListenerContext context = server.GetContext();
+                    bool list = context.Request.Url.AbsolutePath == "/getChallenges";
+                    context.Response.StatusCode = list ? 200 : 500;
+                    byte[] body = System.Text.Encoding.UTF8.GetBytes(list ? challenges : "Server Error; try later");
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            });
+            WriteFirstVisitDone();
+            host = new Host(dataDir, url);
+            Run("wait 0.2", "click CHALLENGES", "wait 0.3");
+            Assert.Equal("300$", Find<Text>("Total Prize").text);
+            Run("click CHALLENGE 1", "click CHALLENGE 1", "wait 0.1");
+            Assert.Equal("Challenge Closed", Find<Text>("Deadline").text);
+        }
+
         // Job 9: an invalid code on challenge 4's referral board and another player's code on the
         // settings screen each show their result a second later, cleared a second after.
         [Fact]

@@ -28,6 +28,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<(MonoBehaviour owner, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
         static readonly List<Object> destroyQueue = new List<Object>();
+        static readonly List<Action> nextFrame = new List<Action>();
         static List<Component> pendingAwake;
         static int pendingScene = -1;
         static long order;
@@ -49,6 +50,7 @@ namespace UnityEngine
             coroutines.Clear();
             invokes.Clear();
             destroyQueue.Clear();
+            nextFrame.Clear();
             pendingAwake = null;
             pendingScene = -1;
             ActiveSceneIndex = -1;
@@ -91,6 +93,11 @@ namespace UnityEngine
                 LoadPending();
             }
             Time.Advance(seconds);
+            foreach (Action answer in nextFrame.ToList())
+            {
+                nextFrame.Remove(answer);
+                answer();
+            }
 
             foreach (MonoBehaviour mb in Behaviours().Where(b => !b.started).ToList())
             {
@@ -262,6 +269,12 @@ namespace UnityEngine
             {
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
             }
+        }
+
+        // A service's answer, given at the start of the next frame.
+        internal static void NextFrame(Action answer)
+        {
+            nextFrame.Add(answer);
         }
 
         internal static void Invoke(MonoBehaviour owner, string method, float delay)

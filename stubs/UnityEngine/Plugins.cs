@@ -70,17 +70,21 @@ namespace GooglePlayGames
         public string id { get; private set; }
         public Texture2D image { get; private set; }
 
+        // The service answers in a later frame, as the real one does.
         public void Authenticate(Action<bool> callback)
         {
-            bool success = !string.IsNullOrEmpty(DeviceAccountId);
-            if (success)
+            Engine.NextFrame(() =>
             {
-                id = DeviceAccountId;
-                userName = DeviceAccountName;
-                image = new Texture2D(96, 96) { name = "avatar" };
-            }
-            Console.WriteLine("Play Games sign-in " + (success ? "as " + userName : "failed"));
-            callback(success);
+                bool success = !string.IsNullOrEmpty(DeviceAccountId);
+                if (success)
+                {
+                    id = DeviceAccountId;
+                    userName = DeviceAccountName;
+                    image = new Texture2D(96, 96) { name = "avatar" };
+                }
+                Console.WriteLine("Play Games sign-in " + (success ? "as " + userName : "failed"));
+                callback(success);
+            });
         }
 
         public void ReportScore(long score, string board, Action<bool> callback)
@@ -129,9 +133,19 @@ namespace GoogleMobileAds.Api
         }
     }
 
+    // A banner shows once an ad has been loaded into it.
     public class BannerView
     {
+        readonly string adUnitId;
+        readonly AdPosition position;
+
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
+        {
+            this.adUnitId = adUnitId;
+            this.position = position;
+        }
+
+        public void LoadAd(AdRequest request)
         {
             Console.WriteLine("Banner ad " + adUnitId + " shown at " + position);
         }
