@@ -126,10 +126,7 @@ namespace Tests
         public void WinnersThatFailCountAsUndecided()
         {
             string challenges = Challenge(1, 100, TimeSpan.FromDays(-1)) + ";" + Challenge(2, 200, TimeSpan.FromDays(2)) + ";";
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
+            string url = UnusedAddress();
             using HttpListener server = new HttpListener();
             server.Prefixes.Add(url);
             server.Start();
@@ -203,10 +200,7 @@ namespace Tests
         public void AFailedSendGivesTheButtonBack()
         {
             OpenPaymentDetails();
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            UserManager.UM.updateDetailsURL = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/updateDetails";
-            probe.Stop();
+            UserManager.UM.updateDetailsURL = UnusedAddress() + "updateDetails";
             Run("click Paytm", "click Payment Next", "type PaytmNumber 9876543210", "type PaytmEmail p@example.com",
                 "click Paytm Submit", "wait 0.1");
             Assert.True(Find<Button>("Paytm Submit").interactable);
@@ -245,6 +239,16 @@ namespace Tests
         {
             StartInMenu();
             Run("wait 0.2", "click STATS", "wait 0.3", "click Payment");
+        }
+
+        // An address on this machine that nothing listens on yet.
+        static string UnusedAddress()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            return url;
         }
 
         string UserData()
