@@ -126,7 +126,7 @@ public class ObstacleMovement : MonoBehaviour
     {
         if (isMove)
         {
-            transform.Translate((Vector2.right * 0.5f * Time.deltaTime));
+            transform.Translate(Vector2.right * 0.5f * Time.deltaTime);
             // Sweeps at 0.5 units a second, turning 2 units in from each screen edge.
             if (transform.position.x >= horzExtent - 2f)
             {
@@ -135,7 +135,7 @@ public class ObstacleMovement : MonoBehaviour
         }
         else if (!isMove)
         {
-            transform.Translate((-Vector2.right * 0.5f * Time.deltaTime));
+            transform.Translate(-Vector2.right * 0.5f * Time.deltaTime);
             if (transform.position.x <= -horzExtent + 2f)
             {
                 isMove = true;

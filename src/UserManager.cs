@@ -165,7 +165,7 @@ public class UserManager : MonoBehaviour
 			}
 			else
 			{
-				if ((www.downloadHandler.text) == "0")
+				if (www.downloadHandler.text == "0")
 				{
 					Debug.Log("User created successfully");
 				}
@@ -206,7 +206,7 @@ public class UserManager : MonoBehaviour
 			}
 			else
 			{
-				if ((www.downloadHandler.text) != "1")
+				if (www.downloadHandler.text != "1")
 				{
 					isUpdated = true;
 					if (SceneManager.GetActiveScene().buildIndex == 1)
@@ -251,10 +251,10 @@ public class UserManager : MonoBehaviour
 
 				if (data.Length>1)
 				{
-					string[] get = data.Split(';');
-					refCode = get[0];
-					amountReceived = int.Parse(get[1]);
-					outForWin = int.Parse(get[2]);
+					string[] values = data.Split(';');
+					refCode = values[0];
+					amountReceived = int.Parse(values[1]);
+					outForWin = int.Parse(values[2]);
 					SaveLoad();
 				}
 
@@ -286,7 +286,7 @@ public class UserManager : MonoBehaviour
 			}
 			else
 			{
-				if ((www.downloadHandler.text) == "0")
+				if (www.downloadHandler.text == "0")
 				{
 					userExists = true;
 					PlayServicesManager.GPS.signIn2();
@@ -318,7 +318,7 @@ public class UserManager : MonoBehaviour
 			{
 				string data = webRequest.downloadHandler.text;
 				items = data.Split(';');
-				challenges = new List<challenge>(); ;
+				challenges = new List<challenge>();
 
 				for (int i = 0; i < items.Length - 1; i++)
 				{

@@ -153,8 +153,7 @@ public class challengeBoard : MonoBehaviour
     {
         DateTime deadline = new DateTime(t.year, t.month, t.day, t.hour, t.minutes, t.seconds);
         DateTime currentDate = DateTime.UtcNow;
-        TimeSpan active = deadline - currentDate;
-        return active;
+        return deadline - currentDate;
     }
 
     #region Shares

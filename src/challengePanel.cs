@@ -24,11 +24,11 @@ public class challengePanel : MonoBehaviour
         prizeMoney = 0;
         for (int i = 0; i < UserManager.UM.challenges.Count; i++)
         {
-            int here = int.Parse(UserManager.UM.challenges[i].prize);
+            int prize = int.Parse(UserManager.UM.challenges[i].prize);
             // A challenge with no winner entry (winners not in yet, or fewer of them) counts as undecided.
             if(challengeManager.CM.winners == null || i >= challengeManager.CM.winners.Length || challengeManager.CM.winners[i] == "NULLVALUE")
             {
-                prizeMoney += here;
+                prizeMoney += prize;
             }
         }
         totalPrize.text = prizeMoney.ToString() + "$";
