@@ -10,14 +10,11 @@ public class GameUIManager : BaseUIManager
     public Text currScore;
     public Text currStage;
 
-    /// <summary>
-    /// These headers are swapped relative to the fields beneath them.
-    /// </summary>
-    [Header("Boy strings")]
+    [Header("Girl strings")]
     public string[] ULTextGirl = new string[7];
 
 
-    [Header("Girl strings")]
+    [Header("Boy strings")]
     public string[] ULTextBoy = new string[7];
 
     public Text unlockString;

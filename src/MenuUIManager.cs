@@ -479,7 +479,7 @@ public class MenuUIManager : BaseUIManager
         UserManager.UM.enteredReferral = newText;
         referisValid.color = Color.white;
         challengeManager.CM.incReferral();
-        Invoke("func1", 1f);
+        Invoke("showReferralResult", 1f);
       
     }
                                                           
@@ -489,19 +489,19 @@ public class MenuUIManager : BaseUIManager
         validText.anchoredPosition = new Vector2(0f, -42f);
         referisValid.color = Color.black;
         challengeManager.CM.incReferral();
-        Invoke("func1", 1f);
+        Invoke("showReferralResult", 1f);
     }
 
-    void func1()
+    void showReferralResult()
     {
         // Shows whatever isValid holds one second after the change, and clears it one second
         // later.
         referisValid.text = challengeManager.CM.isValid;
-        Invoke("func2", 1f);
+        Invoke("clearReferralResult", 1f);
        
     }
 
-    void func2()
+    void clearReferralResult()
     {
         referisValid.text = string.Empty;
     }
