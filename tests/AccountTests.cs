@@ -5,7 +5,7 @@ namespace Tests
 {
     public class AccountTests : GameTest
     {
-        // Job 10: a new player is created on the server and what it answers is saved; a known
+        // A new player is created on the server and what it answers is saved; a known
         // player is signed in without being created again.
         [Fact]
         public void NewPlayerIsCreatedAndAKnownOneSignedIn()
@@ -47,7 +47,7 @@ namespace Tests
             Assert.False(File.Exists(Path.Combine(dataDir, "userData.dat")));
         }
 
-        // Job 13: the best score goes to the leaderboard, which is shown, signing in first when
+        // The best score goes to the leaderboard, which is shown, signing in first when
         // needed.
         [Fact]
         public void BestScoreIsReportedAndTheBoardShown()

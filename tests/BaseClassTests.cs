@@ -20,7 +20,7 @@ namespace Tests
             public override void Die() { deaths++; }
         }
 
-        // Job 16: damage floors health at 0 and calls Die once when it gets there.
+        // Damage floors health at 0 and calls Die once when it gets there.
         [Fact]
         public void DamageFloorsHealthAndDiesOnceAtZero()
         {

@@ -29,7 +29,7 @@ namespace Tests
             return Engine.SceneObjects().Where(g => g.name == "Spike(Clone)" && g.activeInHierarchy).ToArray();
         }
 
-        // Job 5: taps turn and push the player (mouse buttons, touches), the background scrolls and
+        // Taps turn and push the player (mouse buttons, touches), the background scrolls and
         // the camera follows; score lines raise the score, past 5 the stage, whose sequence unlocks
         // and saves the character and gives the player its sprite; a row leaving the screen comes
         // back 4.8 above the top one with a spike.
@@ -87,7 +87,7 @@ namespace Tests
             Assert.Equal(GameManager.gameStates.play, GameManager.GM.currGState);
         }
 
-        // Job 5: from stage 2 recycled rows get the stage's blocks, and from a score of 15 two
+        // From stage 2 recycled rows get the stage's blocks, and from a score of 15 two
         // spikes, one of them moving.
         [Fact]
         public void RowsRecycledLaterGetTheStageBlocksAndTwoSpikes()
@@ -104,7 +104,7 @@ namespace Tests
             Assert.Single(spikes, s => s.GetComponent<SpikeController>().isMove);
         }
 
-        // Job 6: a hit ends the run; 0.7 s later the panel shows score and best, the better best is
+        // A hit ends the run; 0.7 s later the panel shows score and best, the better best is
         // saved, reported to the leaderboard and sent to the server; the camera shakes; then rate,
         // leaderboard and return to the menu.
         [Fact]
@@ -131,7 +131,7 @@ namespace Tests
             Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
         }
 
-        // Job 6: a spike ends the run too; restart starts a new one, which a fall ends; its equal
+        // A spike ends the run too; restart starts a new one, which a fall ends; its equal
         // score is not saved.
         [Fact]
         public void ASpikeOrAFallEndsTheRunAndAnEqualScoreIsNotSaved()
@@ -151,7 +151,7 @@ namespace Tests
             Assert.False(File.Exists(GameData));
         }
 
-        // Job 6: pause freezes the player, resume goes on; restart from the pause panel starts over.
+        // Pause freezes the player, resume goes on; restart from the pause panel starts over.
         [Fact]
         public void PauseFreezesThePlayerAndResumeGoesOn()
         {
@@ -171,7 +171,7 @@ namespace Tests
             Assert.Contains("Start Play Text: text \"TAP TO START\"", Host.Look());
         }
     
-        // Job 7: play from a challenge's board leads to character select; the run counts in the
+        // Play from a challenge's board leads to character select; the run counts in the
         // challenge manager, and game over keeps its best and posts the entry to that challenge.
         [Fact]
         public void AChallengeRunPostsItsEntry()

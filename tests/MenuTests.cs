@@ -13,7 +13,7 @@ namespace Tests
 {
     public class MenuTests : GameTest
     {
-        // Job 3: the intro tweens end where the objects were placed; a panel opens after the fade
+        // The intro tweens end where the objects were placed; a panel opens after the fade
         // and its back button returns; the music button turns the music and its icon off and on.
         [Fact]
         public void MenuIntroPanelsAndMusic()
@@ -52,7 +52,7 @@ namespace Tests
             Assert.Contains("Music: image music on", Host.Look());
         }
 
-        // Job 4: start with no character chosen stays in the menu; choosing the boy loads the
+        // Start with no character chosen stays in the menu; choosing the boy loads the
         // gameplay with him.
         [Fact]
         public void ChoosingACharacterLoadsTheGameplay()
@@ -65,7 +65,7 @@ namespace Tests
             Assert.True(PersistantManager.PM.isBoy);
         }
 
-        // Job 8: the first visit shows the welcome and the tutorial, then the list of challenges
+        // The first visit shows the welcome and the tutorial, then the list of challenges
         // from the server; a drop-down shows the rules; a board shows title, prize, rules, time left.
         [Fact]
         public void FirstVisitTutorialThenTheListAndABoard()
@@ -93,7 +93,7 @@ namespace Tests
             Assert.Equal("3 Days ", Find<Text>("Deadline").text);
         }
 
-        // Job 8: a closed challenge shows its winner, or "Challenge Closed" with no winner; the
+        // A closed challenge shows its winner, or "Challenge Closed" with no winner; the
         // total counts only the undecided prizes.
         [Fact]
         public void ClosedChallengesShowTheirWinnerOrClosed()
@@ -120,7 +120,7 @@ namespace Tests
             Assert.Null(GameObject.Find("Challenge Play"));
         }
 
-        // Job 8: a winners list that answers with an error leaves every challenge undecided: the
+        // A winners list that answers with an error leaves every challenge undecided: the
         // total counts them all and a closed one shows "Challenge Closed".
         [Fact]
         public void WinnersThatFailCountAsUndecided()
@@ -150,7 +150,7 @@ namespace Tests
             Assert.Equal("Challenge Closed", Find<Text>("Deadline").text);
         }
 
-        // Job 9: an invalid code on challenge 4's referral board and another player's code on the
+        // An invalid code on challenge 4's referral board and another player's code on the
         // settings screen each show their result a second later, cleared a second after.
         [Fact]
         public void ReferralCodesShowTheirResultThenClear()
@@ -174,7 +174,7 @@ namespace Tests
             Assert.Equal("", result.text);
         }
 
-        // Job 11: the method toggles exclude each other; an empty field sends nothing; full details
+        // The method toggles exclude each other; an empty field sends nothing; full details
         // are saved to userData.dat and sent, and the submitted screen shows.
         [Fact]
         public void PaymentDetailsAreSavedAndSent()
@@ -195,7 +195,7 @@ namespace Tests
             Assert.Null(GameObject.Find("PayPal Panel"));
         }
 
-        // Job 11: a send that fails gives the submit button back and shows no submitted screen.
+        // A send that fails gives the submit button back and shows no submitted screen.
         [Fact]
         public void AFailedSendGivesTheButtonBack()
         {
@@ -208,7 +208,7 @@ namespace Tests
             Assert.Contains("\"paytmNo\":\"9876543210\"", UserData());
         }
 
-        // Job 12: each share carries the message and the player's referral code, and the store
+        // Each share carries the message and the player's referral code, and the store
         // address where the service takes one.
         [Fact]
         public void SharesCarryTheMessageCodeAndStoreAddress()

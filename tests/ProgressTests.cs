@@ -5,7 +5,7 @@ namespace Tests
 {
     public class ProgressTests : GameTest
     {
-        // Job 2: progress is saved to GameData.dat and read back by the next launch.
+        // Progress is saved to GameData.dat and read back by the next launch.
         [Fact]
         public void ProgressIsSavedAndReadBackAtTheNextStart()
         {

@@ -6,7 +6,7 @@ namespace Tests
 {
     public class StartTests : GameTest
     {
-        // Job 1: first launch shows the disclaimer; accepting it stores the choice and goes on to
+        // First launch shows the disclaimer; accepting it stores the choice and goes on to
         // the menu; a later launch goes straight to the menu.
         [Fact]
         public void AcceptingTheDisclaimerIsRememberedAcrossLaunches()
@@ -25,7 +25,7 @@ namespace Tests
             Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
         }
 
-        // Job 14: a banner at start; an interstitial loads and shows.
+        // A banner at start; an interstitial loads and shows.
         [Fact]
         public void BannerAtStartAndInterstitialShown()
         {
@@ -36,7 +36,7 @@ namespace Tests
             Assert.Contains("Interstitial ad ca-app-pub-3940256099942544/1033173712 shown", output.ToString());
         }
 
-        // Job 15: the rate-my-app delegate lets the dialog show and sets its message.
+        // The rate-my-app delegate lets the dialog show and sets its message.
         [Fact]
         public void RateMyAppShowsTheDelegatesMessage()
         {
